@@ -1,0 +1,115 @@
+using BepInEx.Configuration;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
+{
+    /// <summary>
+    /// Receives the new slider value and the config entry's description text.
+    /// </summary>
+    public delegate void SliderHandlerMethod(float value, string title);
+
+    internal class SliderWidgetController : MonoBehaviour
+    {
+
+        private string titleText;
+        private string precision = "0.00";
+
+        private Text title;
+        private Slider slider;
+        private InputField textInput;
+
+        private float sliderValue;
+        private float sliderMinValue;
+        private float sliderMaxValue;
+
+        private ConfigEntry<float> bvtConfigItem;
+
+        public void SetParameters(ref ConfigEntry<float> ConfigValue, float MinSliderValue, float MaxSliderValue, SliderHandlerMethod sliderHandlerMethod = null, string Precision = "0.00")
+        {
+            bvtConfigItem = ConfigValue;
+            // The title shows the entry's description followed by its default value.
+            titleText = ConfigValue.Description.Description + ", Default Value: " + ConfigValue.DefaultValue.ToString();
+            sliderMinValue = MinSliderValue;
+            sliderMaxValue = MaxSliderValue;
+            sliderValue = ConfigValue.Value;
+            precision = Precision;
+
+
+            title = transform.Find("Title").GetComponent<Text>();
+            if (title != null)
+            {
+                title.text = titleText;
+            }
+
+            SetValues(sliderMinValue, sliderMaxValue, sliderValue, sliderHandlerMethod);
+
+        }
+
+        private void SetValues(float MinValue, float MaxValue, float Value, SliderHandlerMethod m = null)
+        {
+
+            // Text is read only when editing ends, not on every keystroke.
+            textInput = transform.Find("TextInput").GetComponent<InputField>();
+            if (textInput != null)
+            {
+                textInput.onEndEdit.AddListener(delegate
+                {
+                    OnTextInputChanged(textInput);
+                }
+                );
+            }
+
+
+            // Every slider change updates the text box and writes the config entry, so the value
+            // is saved as it moves.
+            slider = transform.Find("Slider").GetComponent<Slider>();
+            if (slider != null)
+            {
+                slider.onValueChanged.AddListener(delegate
+                {
+                    OnSliderChanged(slider);
+                }
+                );
+                if (m != null)
+                {
+                    // The external handler is added after the internal one, so the config is
+                    // already updated when it runs.
+                    slider.onValueChanged.AddListener(delegate
+                    {
+                        m(slider.value, bvtConfigItem.Description.Description);
+                    });
+
+                }
+
+                // Min and max are set before the value. Otherwise Value would be clamped to the
+                // slider's old range.
+                slider.minValue = MinValue;
+                slider.maxValue = MaxValue;
+                // The listeners are already attached, so a change here writes the config and calls
+                // m.
+                slider.value = Value;
+
+                // The text is set directly as well, because the slider raises no event when Value
+                // equals its current value.
+                textInput.text = Value.ToString(precision);
+            }
+
+        }
+        private void OnTextInputChanged(InputField textInput)
+        {
+            // float.Parse follows the current culture and throws on text that is not a number.
+            // Out-of-range numbers are clamped by the slider, and the text is rewritten by
+            // OnSliderChanged.
+            slider.value = float.Parse(textInput.text);
+        }
+        private void OnSliderChanged(Slider slider)
+        {
+
+            sliderValue = slider.value;
+            textInput.text = sliderValue.ToString(precision);
+            bvtConfigItem.Value = sliderValue;
+        }
+    }
+
+}
