@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using Badgers_Shading_Overhaul.Gui;
 using Object = UnityEngine.Object;
-using static Badgers_Shading_Overhaul.Gui.GUIScriptComponents;
+using Badgers_Shading_Overhaul.Gui.GUIScriptComponents;
 using BepInEx;
 
 namespace Badgers_Shading_Overhaul

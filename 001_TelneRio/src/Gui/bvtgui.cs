@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using TelneRio.Gui.GUIScriptComponents;
 using BepInEx;
 using BepInEx.Configuration;
-using BepInEx.Logging;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
