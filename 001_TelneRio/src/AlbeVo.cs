@@ -24,7 +24,7 @@ namespace TelneRio {
 		private const string catPlayer = "Player";
 
 		private readonly Harmony harmony = new Harmony(pluginGUID);
-		private static string assetPath = Path.Combine(Paths.PluginPath, "TelneRio\\Assets");
+		private static string assetPath = Path.Combine(Paths.PluginPath, "TelneRio", "Assets");
 		private static ConfigFile cf = new ConfigFile(Path.Combine(Paths.ConfigPath, "Stoat.ValheimTweaksLite.cfg"), true);
 		private static BVTConfig bvtConfig = new BVTConfig(cf);
 		private static BVTAssets bvtAssets = new BVTAssets();
