@@ -25,9 +25,8 @@ namespace Badgers_Shading_Overhaul
             Vector2 dragEndPosition = eventData.position;
             Vector2 dragChange = dragEndPosition - dragStartPosition;
             menuPos = menuPos + dragChange;
-            // The change is added twice here, so during a drag the panel moves ahead of the
-            // pointer; OnEndDrag snaps it back under it.
-            gameObject.GetComponent<RectTransform>().position = menuPos + dragChange;
+            // The panel follows the pointer, keeping the grab point under it.
+            gameObject.GetComponent<RectTransform>().position = menuPos;
             dragStartPosition = dragEndPosition;
         }
         public void OnEndDrag(PointerEventData eventData)

@@ -384,12 +384,12 @@ namespace TelneRio
         public void OnDrag(PointerEventData eventData)
         {
             Vector2 position = eventData.position;
-            // The per-frame pointer movement is added to menuPos and then added once more when
-            // positioning.
+            // The per-frame pointer movement is added to menuPos, so the panel follows the pointer
+            // at the grab offset.
             Vector2 mDelta = position - dragStartPosition;
             menuPos += mDelta;
 
-            GetComponent<RectTransform>().position = (this.menuPos + mDelta);
+            GetComponent<RectTransform>().position = this.menuPos;
 
             this.dragStartPosition = position;
         }
