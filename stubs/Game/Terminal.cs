@@ -25,14 +25,10 @@ public class Terminal : MonoBehaviour
 
     public class ConsoleCommand
     {
-        public string Command;
-        public string Description;
         private readonly ConsoleEvent action;
 
         public ConsoleCommand(string command, string description, ConsoleEvent action, bool isCheat = false, bool isNetwork = false, bool onlyServer = false)
         {
-            Command = command;
-            Description = description;
             this.action = action;
             commands[command.ToLowerInvariant()] = this;
         }

@@ -49,7 +49,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public bool activeSelf { get; private set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public GameObject gameObject => this;
 
         public GameObject(string name) : this(name, true) { }
 
@@ -128,7 +127,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 
         /// <summary>A copy for Instantiate; controls give their copy event objects of its own.</summary>
         internal virtual Component Clone()
@@ -202,6 +200,6 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta { get; set; }
-        public Rect rect => new Rect(0f, 0f, sizeDelta.x, sizeDelta.y);
+        public Rect rect => new Rect { height = sizeDelta.y };
     }
 }

@@ -19,8 +19,7 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         private readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public Shader shader { get; set; }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out float value) ? value : 0f;
         public void SetColor(string name, Color value) => colors[name] = value;
@@ -46,13 +45,12 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        /// <summary>What the last blit drew from, with which material (null: copied unchanged) and where (null: the screen).</summary>
-        public static RenderTexture lastSource, lastDestination;
+        /// <summary>With which material the last blit drew (null: copied unchanged) and where (null: the screen).</summary>
+        public static RenderTexture lastDestination;
         public static Material lastMaterial;
 
         public static void Blit(RenderTexture source, RenderTexture dest, Material mat = null)
         {
-            lastSource = source;
             lastDestination = dest;
             lastMaterial = mat;
         }
