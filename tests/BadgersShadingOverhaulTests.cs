@@ -1,5 +1,6 @@
 using System.Linq;
 using Badgers_Shading_Overhaul;
+using BepInEx.Configuration;
 using HarmonyLib;
 using UnityEngine;
 using UnityEngine.Rendering;
@@ -94,6 +95,7 @@ public class BadgersShadingOverhaulTests
         Play.Start();
         Play.Slider(Play.BadgersCanvas, "Specular Intensity").value = -1f;
         Assert.Equal(-1f, Mod.config.SpecularIntensity.Value);
+        Assert.Equal(-1f, new ConfigFile(Mod.ConfigFile, false).Bind("Visual", "Specular Intensity", 0f, "Specular Intensity").Value);
         Assert.Equal(0.95f, Shader.GetGlobalFloat("_BSOSpecularIntensity"));
     }
 
