@@ -158,6 +158,6 @@ public class BadgersShadingOverhaulTests
         Assert.Equal(1.7f, Mod.config.AmbientLight.Value);
         Play.Type(ambient, "5");
         Assert.Equal(2f, Mod.config.AmbientLight.Value);
-        Assert.Equal(new[] { new Vector3(140f, 110f, 0f), new Vector3(160f, 80f, 0f), new Vector3(190f, 180f, 0f) }, Play.Drag(Play.BadgersCanvas));
+        Assert.Equal(Play.Dragged, Play.Drag(Play.BadgersCanvas));
     }
 }

@@ -55,6 +55,9 @@ static class Play
         input.onEndEdit.Invoke(text);
     }
 
+    /// <summary>Where the panel follows the pointer in Drag, grab offset (10, 20): at each move, then dropped.</summary>
+    public static readonly Vector3[] Dragged = { new Vector3(140f, 110f, 0f), new Vector3(160f, 80f, 0f), new Vector3(190f, 180f, 0f) };
+
     /// <summary>Drags the menu's panel from its place at (100, 100), grabbed at (110, 120); gives where it stood at each step.</summary>
     public static Vector3[] Drag(GameObject canvas)
     {

@@ -283,6 +283,6 @@ public class TelneRioTests
     public void T14_DraggingMovesTheMenu()
     {
         Play.Start();
-        Assert.Equal(new[] { new Vector3(140f, 110f, 0f), new Vector3(160f, 80f, 0f), new Vector3(190f, 180f, 0f) }, Play.Drag(Play.TelneCanvas));
+        Assert.Equal(Play.Dragged, Play.Drag(Play.TelneCanvas));
     }
 }
