@@ -144,6 +144,8 @@ public class BadgersShadingOverhaulTests
     {
         Host host = Play.Start();
         Terminal.TryRunCommand("setambientlight 1.2");
+        Terminal.TryRunCommand("setambientlight");
+        Terminal.TryRunCommand("setambientlight abc");
         Assert.Equal(1.2f, Mod.config.AmbientLight.Value);
         host.envMan.SetEnv(host.envMan.m_environments[1]);
         Assert.Equal(0.8f * 1.2f, host.envMan.m_environments[1].m_lightIntensityDay);

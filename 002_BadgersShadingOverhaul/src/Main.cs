@@ -86,12 +86,10 @@ namespace Badgers_Shading_Overhaul
         {
             Terminal.ConsoleCommand setAmbientLightCommand = new Terminal.ConsoleCommand("setambientlight", "Set the ambient light modifier", (Terminal.ConsoleEventArgs args) =>
             {
-                // If the parameter is missing or not a number, the out value is 0 and that 0 is
-                // stored, blacking out the scaled ambient light.
-                args.TryParameterFloat(1, out float ambientLightModifier);
                 // Only the stored value changes here; environments are rescaled on the next
                 // SetEnv.
-                config.AmbientLight.Value = ambientLightModifier;
+                if (args.TryParameterFloat(1, out float ambientLightModifier))
+                    config.AmbientLight.Value = ambientLightModifier;
             }, isCheat: false, isNetwork: false, onlyServer: false);
         }
 
