@@ -51,20 +51,16 @@ public class TelneRioTests
     public void T3_MenuKeyOpensAndClosesTheMenu()
     {
         Host host = Play.Start();
-        EngineHost.Frame(KeyCode.T);
-        Assert.True(Play.TelneCanvas.activeSelf);
-        Assert.True(Cursor.visible);
-        Assert.Equal(CursorLockMode.None, Cursor.lockState);
-        Assert.False(host.gameCamera.enabled);
-        Assert.False(host.player.GetComponent<PlayerController>().enabled);
-        Assert.False(host.player.TakeInput());
-        EngineHost.Frame(KeyCode.T);
-        Assert.False(Play.TelneCanvas.activeSelf);
-        Assert.False(Cursor.visible);
-        Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
-        Assert.True(host.gameCamera.enabled);
-        Assert.True(host.player.GetComponent<PlayerController>().enabled);
-        Assert.True(host.player.TakeInput());
+        foreach (bool open in new[] { true, false })
+        {
+            EngineHost.Frame(KeyCode.T);
+            Assert.Equal(open, Play.TelneCanvas.activeSelf);
+            Assert.Equal(open, Cursor.visible);
+            Assert.Equal(open ? CursorLockMode.None : CursorLockMode.Locked, Cursor.lockState);
+            Assert.Equal(!open, host.gameCamera.enabled);
+            Assert.Equal(!open, host.player.GetComponent<PlayerController>().enabled);
+            Assert.Equal(!open, host.player.TakeInput());
+        }
     }
 
     [Fact]
