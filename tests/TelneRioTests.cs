@@ -35,6 +35,8 @@ public class TelneRioTests
         Assert.False(canvas.activeSelf);
         GameObject clutter = Play.Panel(ui, "Clutter (Grass / Bushes)"), pp = Play.Panel(ui, "Post Processing"), visual = Play.Panel(ui, "Visual"), player = Play.Panel(ui, "Player");
         Assert.Equal(new[] { 5, 9, 5, 2 }, new[] { clutter, pp, visual, player }.Select(p => p.GetComponentsInChildren<Slider>(true).Length));
+        Assert.All(new[] { clutter, pp, visual, player }.Select(p => p.GetComponentsInChildren<Transform>(true).Where(t => t.parent == p.transform).ToArray()),
+            widgets => Assert.Equal(widgets.Length, widgets.Select(t => t.localPosition.y).Distinct().Count()));
         Assert.Equal("Apply Clutter Settings", clutter.GetComponentsInChildren<Button>(true).Single().transform.Find("Text").GetComponent<Text>().text);
         Assert.Single(visual.GetComponentsInChildren<Toggle>(true));
         Assert.Equal(new[] { true, false, false, false }, new[] { clutter, pp, visual, player }.Select(p => p.activeSelf));
@@ -51,6 +53,7 @@ public class TelneRioTests
     public void T3_MenuKeyOpensAndClosesTheMenu()
     {
         Host host = Play.Start();
+        new GameObject("Remote player").AddComponent<ZNetView>().gameObject.AddComponent<Player>();
         foreach (bool open in new[] { true, false })
         {
             EngineHost.Frame(KeyCode.T);

@@ -119,9 +119,9 @@ namespace TelneRio {
 		class Player_Update {
 			[HarmonyPrefix]
 			static void Prefix(Player __instance) {
-				// Player.Update runs for every player instance, so hotkey handling waits until a
-				// local player exists.
-				if (!Player.m_localPlayer) {
+				// Player.Update runs for every player instance, so hotkey handling runs only for the
+				// local player.
+				if (__instance != Player.m_localPlayer) {
 					return;
 				}
 
@@ -175,12 +175,13 @@ namespace TelneRio {
 				QualitySettings.shadowDistance = bvtConfig.ShadowDrawDistance.Value;
 
 				if (envMan != null) {
-					// nightColors and dayColors are appended each time a player with a ZDO wakes,
-					// so after a second load index i still reads the colours captured the first
-					// time.
+					// nightColors and dayColors hold each index once, captured the first time a
+					// player with a ZDO wakes, so later loads still read those colours.
 					for (int i = 0; i < envMan.m_environments.Count; i++) {
-						nightColors.Add(envMan.m_environments[i].m_ambColorNight);
-						dayColors.Add(envMan.m_environments[i].m_ambColorDay);
+						if (i >= nightColors.Count) {
+							nightColors.Add(envMan.m_environments[i].m_ambColorNight);
+							dayColors.Add(envMan.m_environments[i].m_ambColorDay);
+						}
 						// The base colours are captured before scaling, so later slider changes
 						// multiply the game's values and do not compound earlier scaling.
 						envMan.m_environments[i].m_ambColorNight = nightColors[i] * bvtConfig.NightAmbientLightModifier.Value;

@@ -247,8 +247,8 @@ namespace TelneRio.Gui
         }
 
         /// <summary>
-        /// Each widget is placed at the offset left by the previous one; note the offset is
-        /// replaced rather than summed, so every widget after the first lands at the same height.
+        /// Each widget is placed at the offset left by the previous one; the offset grows by each
+        /// widget's height plus the spacing, so no two widgets land at the same height.
         /// </summary>
         public bool AddSliderWidget(ref ConfigEntry<float> bvtConfigValue, float MinValue, float MaxValue, SliderHandlerMethod sliderHandlerMethod = null, string precision = "0.00")
         {
@@ -261,10 +261,10 @@ namespace TelneRio.Gui
                     lastWidgetHeight = myWidget.GetComponent<RectTransform>().rect.height;
                     myWidget.AddComponent<SliderWidgetController>();
                     myWidget.transform.localPosition = new Vector3(0f, widgetPanelOffset, 0f);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing;
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing;
                     // Only slider widgets add to totalHeight, so buttons, labels and toggles do
                     // not grow the panel size set in AddUIPanel.
-                    totalHeight += widgetPanelOffset;
+                    totalHeight += lastWidgetHeight + widgetPanelSpacing;
 
                     SliderWidgetController widgetController = myWidget.GetComponent<SliderWidgetController>();
                     if (widgetController != null)
@@ -289,7 +289,7 @@ namespace TelneRio.Gui
                     myWidget.AddComponent<ButtonWidgetController>();
                     lastWidgetHeight = myWidget.GetComponent<RectTransform>().rect.height;
                     myWidget.transform.localPosition = new Vector3(0f, widgetPanelOffset, 0f);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing;
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing;
 
                     ButtonWidgetController widgetController = myWidget.GetComponent<ButtonWidgetController>();
 
@@ -316,7 +316,7 @@ namespace TelneRio.Gui
                     bLog.Log("Added label widget to UI");
                     lastWidgetHeight = myWidget.GetComponent<RectTransform>().rect.height;
                     myWidget.transform.localPosition = new Vector3(0f, widgetPanelOffset, 0f);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing;
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing;
 
                     LabelWidgetController widgetController = myWidget.GetComponent<LabelWidgetController>();
 
@@ -344,7 +344,7 @@ namespace TelneRio.Gui
                     bLog.Log("Added toggle widget to UI");
                     lastWidgetHeight = myWidget.GetComponent<RectTransform>().rect.height;
                     myWidget.transform.localPosition = new Vector3(0f, widgetPanelOffset, 0f);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing;
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing;
 
                     ToggleWidgetController widgetController = myWidget.GetComponent<ToggleWidgetController>();
 

@@ -111,7 +111,8 @@ namespace TelneRio.Gui.GUIScriptComponents
 
         /// <summary>
         /// Text that does not parse as a float is ignored; a valid number goes through the slider,
-        /// so it is clamped to the range before being saved.
+        /// so it is clamped to the range before being saved. The text box then shows the slider's
+        /// value, also when the slider did not change.
         /// </summary>
         private void OnTextInputChanged(InputField textInput)
         {
@@ -120,6 +121,7 @@ namespace TelneRio.Gui.GUIScriptComponents
             {
                 slider.value = parsedValue;
             }
+            textInput.text = slider.value.ToString(precision);
         }
 
         private void OnSliderChanged(Slider slider)
