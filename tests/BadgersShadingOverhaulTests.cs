@@ -40,7 +40,10 @@ public class BadgersShadingOverhaulTests
         Assert.Equal(new[] { "Mod Config" }, canvas.transform.Find("Panel/CatSelector").GetComponent<Dropdown>().options.Select(o => o.text));
         Assert.Equal("Mod Enabled", canvas.GetComponentsInChildren<Toggle>(true).Single().transform.Find("Label").GetComponent<Text>().text);
         Assert.Equal(4, canvas.GetComponentsInChildren<Slider>(true).Length);
-        Assert.NotNull(host.camera.GetComponent<CameraPostProcess>());
+        Transform[] widgets = canvas.GetComponentsInChildren<Slider>(true).Select(s => s.transform.parent).Append(canvas.GetComponentsInChildren<Toggle>(true).Single().transform.parent).ToArray();
+        Assert.Equal(5, widgets.Select(t => t.localPosition.y).Distinct().Count());
+        new GameObject("Remote player").AddComponent<ZNetView>().gameObject.AddComponent<Player>();
+        Assert.Single(host.camera.gameObject.GetComponentsInChildren<CameraPostProcess>());
         Assert.Equal(0.5f, Mod.PostProcessMaterial.GetFloat("_Temperature"));
         Assert.Equal(1.5f, Mod.PostProcessMaterial.GetFloat("_Saturation"));
         Assert.Equal(1.05f, Shader.GetGlobalFloat("_BSOSpecularIntensity"));

@@ -18,8 +18,8 @@ namespace Badgers_Shading_Overhaul
         private class Player_Awake
         {
             /// <summary>
-            /// Runs each time a Player wakes, so console command, UI, camera component and material
-            /// are created again for each one.
+            /// Runs each time a Player wakes, so console command, UI and material are created again
+            /// for each one; the camera component is added once per camera.
             /// </summary>
             private static void Postfix(Player __instance)
             {

@@ -225,9 +225,9 @@ namespace Badgers_Shading_Overhaul
         public static void AddCameraComponents()
         {
             // If no main camera exists yet, no post-process component is attached and the colour
-            // effect never runs.
+            // effect never runs. A camera that already has one keeps it, so the effect runs once.
             mainCamera = Utils.GetMainCamera();
-            if (mainCamera != null)
+            if (mainCamera != null && mainCamera.GetComponent<CameraPostProcess>() == null)
             {
                 mainCamera.gameObject.AddComponent<CameraPostProcess>();
             }
@@ -235,6 +235,9 @@ namespace Badgers_Shading_Overhaul
 
         public static void CreatePostProcessShader()
         {
+            // The material of an earlier Player.Awake is kept from unloading, so it is destroyed here.
+            if (PostProcessMaterial != null)
+                Object.Destroy(PostProcessMaterial);
             PostProcessMaterial = new Material(PostProcessShader);
             PostProcessMaterial.name = "BSOPostProcessMaterial";
             // Keeps the material out of the scene and out of automatic unloading.

@@ -58,12 +58,12 @@ namespace Badgers_Shading_Overhaul.Gui
                 {
                     lastWidgetHeight = widgetToInstantiate.GetComponent<RectTransform>().rect.height;
                     widgetToInstantiate.AddComponent<SliderWidgetController>();
-                    // The first widget sits at offset 0. Each later one sits at the last widget's
-                    // height plus widgetPanelSpacing, e.g. 40 + 80 = 120.
+                    // The first widget sits at offset 0. Each later one sits higher by the last
+                    // widget's height plus widgetPanelSpacing, e.g. 40 + 80 = 120.
                     widgetToInstantiate.transform.localPosition = new Vector3(0, widgetPanelOffset, 0);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
-                    // totalHeight grows by the same amount the offset was set to.
-                    totalHeight += widgetPanelOffset;
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
+                    // totalHeight grows by the same amount the offset did.
+                    totalHeight += lastWidgetHeight + widgetPanelSpacing;
                     SliderWidgetController sc = widgetToInstantiate.GetComponent<SliderWidgetController>();
 
                     if (sc != null)
@@ -104,7 +104,7 @@ namespace Badgers_Shading_Overhaul.Gui
                     widgetToInstantiate.AddComponent<ButtonWidgetController>();
                     lastWidgetHeight = widgetToInstantiate.GetComponent<RectTransform>().rect.height;
                     widgetToInstantiate.transform.localPosition = new Vector3(0, widgetPanelOffset, 0);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
 
                     ButtonWidgetController bc = widgetToInstantiate.GetComponent<ButtonWidgetController>();
 
@@ -144,7 +144,7 @@ namespace Badgers_Shading_Overhaul.Gui
                     bLog.Log("Added label widget to UI");
                     lastWidgetHeight = widgetToInstantiate.GetComponent<RectTransform>().rect.height;
                     widgetToInstantiate.transform.localPosition = new Vector3(0, widgetPanelOffset, 0);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
 
                     LabelWidgetController lc = widgetToInstantiate.GetComponent<LabelWidgetController>();
 
@@ -186,7 +186,7 @@ namespace Badgers_Shading_Overhaul.Gui
                     bLog.Log("Added toggle widget to UI");
                     lastWidgetHeight = widgetToInstantiate.GetComponent<RectTransform>().rect.height;
                     widgetToInstantiate.transform.localPosition = new Vector3(0, widgetPanelOffset, 0);
-                    widgetPanelOffset = lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
+                    widgetPanelOffset += lastWidgetHeight + widgetPanelSpacing; //offset based on the widget height so they don't overlap
 
                     ToggleWidgetController tc = widgetToInstantiate.GetComponent<ToggleWidgetController>();
 

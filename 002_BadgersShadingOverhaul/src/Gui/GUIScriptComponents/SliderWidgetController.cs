@@ -98,10 +98,12 @@ namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
         }
         private void OnTextInputChanged(InputField textInput)
         {
-            // float.Parse follows the current culture and throws on text that is not a number.
-            // Out-of-range numbers are clamped by the slider, and the text is rewritten by
-            // OnSliderChanged.
-            slider.value = float.Parse(textInput.text);
+            // float.TryParse follows the current culture; text that is not a number is ignored.
+            // Out-of-range numbers are clamped by the slider, and the text then shows the slider's
+            // value, also when the slider did not change.
+            if (float.TryParse(textInput.text, out float parsedValue))
+                slider.value = parsedValue;
+            textInput.text = slider.value.ToString(precision);
         }
         private void OnSliderChanged(Slider slider)
         {
