@@ -117,8 +117,8 @@ namespace TelneRio.Gui
                 Panel.panel.SetActive(true);
                 ActiveUIPanelName = Panel.panel.name;
             }
-            // Height is half the summed widget offsets; for example two sliders at 40 high each
-            // add 120, giving 240 and a height of 120.
+            // Height is half the summed slider steps (height plus spacing); for example two
+            // sliders at 40 high each add 120, giving 240 and a height of 120.
             Panel.panel.GetComponent<RectTransform>().sizeDelta = new Vector2(0f, Panel.totalHeight / 2);
             // Panel names must be unique, since Dictionary.Add throws on a duplicate key.
             UIPanels.Add(Panel.name, Panel);
