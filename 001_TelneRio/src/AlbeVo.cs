@@ -150,7 +150,7 @@ namespace TelneRio {
 		}
 
 		[HarmonyPatch(typeof(Player), nameof(Player.TakeInput))]
-		class Player_LateUpdate {
+		class Player_TakeInput {
 			[HarmonyPrefix]
 			static bool Prefix(ref bool __result) {
 				if (bvtUI.showMenu) {
@@ -218,7 +218,7 @@ namespace TelneRio {
 		}
 
 		[HarmonyPatch(typeof(ClutterSystem), nameof(ClutterSystem.LateUpdate))]
-		class ClutterSysten_LateUpdatePatch {
+		class ClutterSystem_LateUpdatePatch {
 			[HarmonyPrefix]
 			static void Prefix(ClutterSystem __instance) {
 				// The draw distance is applied on every frame; scale, amount and patch size are
@@ -303,7 +303,7 @@ namespace TelneRio {
 		}
 
 		[HarmonyPatch(typeof(PostProcessingBehaviour), nameof(PostProcessingBehaviour.OnPreCull))]
-		class PostProcessinigBehaviour_OnPreCull {
+		class PostProcessingBehaviour_OnPreCull {
 			[HarmonyPostfix]
 			static void Postfix(
 				ref BloomComponent ___m_Bloom, 
@@ -320,7 +320,7 @@ namespace TelneRio {
 		}
 
 		[HarmonyPatch(typeof(CameraEffects), nameof(CameraEffects.UpdateDOF))]
-		class CameraEffect_UpdateDOF {
+		class CameraEffects_UpdateDOF {
 			[HarmonyPrefix]
 			static void Prefix(CameraEffects __instance) {
 				// A higher DOF strength moves the minimum focus distance closer: strength 30 gives
