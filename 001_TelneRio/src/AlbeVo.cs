@@ -343,7 +343,7 @@ namespace TelneRio {
 				bLog.Log("Creating UI Panels");
 				//First create the main panel with a handler for its canvas dropdown, and then create a panel for each category listed. 
 
-				bvtUI.SetupMainPanel(HandleCavasDropDown, Category);
+				bvtUI.SetupMainPanel(HandleCanvasDropDown, Category);
 				foreach (string PanelName in Category) {
 					switch (PanelName) {
 						case catClutter:
@@ -372,7 +372,7 @@ namespace TelneRio {
 				clutterPanel.AddSliderWidget(ref bvtConfig.ClutterPatchSize, 5, 20);
 				clutterPanel.AddSliderWidget(ref bvtConfig.ClutterPatchAmountMultiplier, 0, 20);
 				clutterPanel.AddSliderWidget(ref bvtConfig.ClutterdrawDistance, 0, 200);
-				clutterPanel.AddBUttonWidget("Apply Clutter Settings", HandleClutterApply);
+				clutterPanel.AddButtonWidget("Apply Clutter Settings", HandleClutterApply);
 			}
 			// The panel is added even when CreateUIPanel returns null; the clutter panel is the
 			// one passed true.
@@ -463,7 +463,7 @@ namespace TelneRio {
 			forceRebuildGrass = true;
 		}
 
-		private static void HandleCavasDropDown(Dropdown dd) {
+		private static void HandleCanvasDropDown(Dropdown dd) {
 			// The dropdown index must match the order of Category.
 			bLog.Log("setting " + Category[dd.value] + " panel active");
 			bvtUI.SetActiveUIPanel(Category[dd.value]);

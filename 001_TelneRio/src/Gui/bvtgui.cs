@@ -278,7 +278,7 @@ namespace TelneRio.Gui
             return false;
         }
 
-        public bool AddBUttonWidget(string Text, handlerMethod HandlerMethod)
+        public bool AddButtonWidget(string Text, handlerMethod HandlerMethod)
         {
             GameObject sourceWidget = bvtAssets.GetButtonWidget();
             if (sourceWidget != null)

@@ -90,7 +90,7 @@ namespace Badgers_Shading_Overhaul.Gui
         /// Adds a button whose click calls HandlerMethod. It returns false when the asset source
         /// has no button widget.
         /// </summary>
-        public bool AddBUttonWidget(string Text, handlerMethod HandlerMethod)
+        public bool AddButtonWidget(string Text, handlerMethod HandlerMethod)
         {
             GameObject buttonSource = bvtAssets.GetButtonWidget();
 
