@@ -36,12 +36,12 @@ namespace TelneRio.Gui
         /// UICreated becomes true whenever assets loaded, even if the canvas prefab was missing and
         /// CreateUI failed.
         /// </summary>
-        public BVTUI(BVTAssets AssetBundle)
+        public BVTUI(BVTAssets Assets)
         {
             bLog.Log("Attempting to create UI");
-            if (AssetBundle.assetsLoaded)
+            if (Assets.assetsLoaded)
             {
-                bvtAssets = AssetBundle;
+                bvtAssets = Assets;
                 if (CreateUI())
                 {
                     AddUIComponents();

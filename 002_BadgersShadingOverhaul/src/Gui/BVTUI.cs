@@ -19,13 +19,13 @@ namespace Badgers_Shading_Overhaul.Gui
         public bool showMenu = false;
         public bool UICreated = false;
 
-        public BVTUI(BVTAssets AssetBundle)
+        public BVTUI(BVTAssets Assets)
         {
             bLog.Log("Attempting to create UI");
             // UICreated becomes true whenever assets loaded, even if the canvas prefab was absent.
-            if (AssetBundle.assetsLoaded)
+            if (Assets.assetsLoaded)
             {
-                bvtAssets = AssetBundle;
+                bvtAssets = Assets;
                 if (CreateUI())
                 {
                     AddUIComponents();

@@ -81,7 +81,7 @@ namespace TelneRio.Gui.GUIScriptComponents
             SetValues(sliderMinValue, sliderMaxValue, sliderValue, sliderHandlerMethod);
         }
 
-        private void SetValues(float MinValue, float MaxValue, float Value, SliderHandlerMethod m=null)
+        private void SetValues(float MinValue, float MaxValue, float Value, SliderHandlerMethod sliderHandlerMethod=null)
         {
             textInput = transform.Find("TextInput").GetComponent<InputField>();
             if (textInput != null)
@@ -96,9 +96,9 @@ namespace TelneRio.Gui.GUIScriptComponents
                 // below fires them and writes the current value back to config.
                 slider.onValueChanged.AddListener(delegate { OnSliderChanged(slider); });
 
-                if (m != null)
+                if (sliderHandlerMethod != null)
                 {
-                    slider.onValueChanged.AddListener(delegate { m(slider.value, bvtConfigItem.Description.Description); });
+                    slider.onValueChanged.AddListener(delegate { sliderHandlerMethod(slider.value, bvtConfigItem.Description.Description); });
                 }
                 // If the stored value lies outside the range, the slider clamps it and that
                 // clamped value is saved.

@@ -46,7 +46,7 @@ namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
 
         }
 
-        private void SetValues(float MinValue, float MaxValue, float Value, SliderHandlerMethod m = null)
+        private void SetValues(float MinValue, float MaxValue, float Value, SliderHandlerMethod sliderHandlerMethod = null)
         {
 
             // Text is read only when editing ends, not on every keystroke.
@@ -71,13 +71,13 @@ namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
                     OnSliderChanged(slider);
                 }
                 );
-                if (m != null)
+                if (sliderHandlerMethod != null)
                 {
                     // The external handler is added after the internal one, so the config is
                     // already updated when it runs.
                     slider.onValueChanged.AddListener(delegate
                     {
-                        m(slider.value, bvtConfigItem.Description.Description);
+                        sliderHandlerMethod(slider.value, bvtConfigItem.Description.Description);
                     });
 
                 }
@@ -87,7 +87,7 @@ namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
                 slider.minValue = MinValue;
                 slider.maxValue = MaxValue;
                 // The listeners are already attached, so a change here writes the config and calls
-                // m.
+                // sliderHandlerMethod.
                 slider.value = Value;
 
                 // The text is set directly as well, because the slider raises no event when Value
