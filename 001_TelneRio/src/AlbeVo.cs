@@ -200,8 +200,7 @@ namespace TelneRio {
 				for (int i = 0; i < __instance.m_clutter.Count; i++) {
 					// The unscaled min and max scale of each clutter entry are stored by index;
 					// LateUpdate rescales from these values, so entries must keep the same order.
-					float[] test = { __instance.m_clutter[i].m_scaleMin, __instance.m_clutter[i].m_scaleMax };
-					clutterScale.Add(test);
+					clutterScale.Add(new float[] { __instance.m_clutter[i].m_scaleMin, __instance.m_clutter[i].m_scaleMax });
 					__instance.m_clutter[i].m_scaleMin = clutterScale[i][0] * bvtConfig.ClutterScaleMin.Value;
 					__instance.m_clutter[i].m_scaleMax = clutterScale[i][1] * bvtConfig.ClutterScaleMax.Value;
 					// LOD is switched off on instanced clutter so the configured draw distance is
@@ -453,9 +452,9 @@ namespace TelneRio {
 			// mistPS is set only after ParticleMist.Awake, so the slider has no effect before
 			// that.
 			if (mistPS != null) {
-				Color test = mistPS.GetComponent<Renderer>().material.GetColor("_Color");
-				test.a = value;
-				mistPS.GetComponent<Renderer>().material.SetColor("_Color", test);
+				Color pscol = mistPS.GetComponent<Renderer>().material.GetColor("_Color");
+				pscol.a = value;
+				mistPS.GetComponent<Renderer>().material.SetColor("_Color", pscol);
 			}
 		}
 

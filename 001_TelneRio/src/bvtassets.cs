@@ -43,29 +43,29 @@ namespace TelneRio
 
                 // Every asset is loaded as a GameObject and picked out by its object name, so
                 // renaming a prefab in the bundle leaves its getter returning null.
-                foreach (string s in bvtAssetBundle.GetAllAssetNames())
+                foreach (string assetName in bvtAssetBundle.GetAllAssetNames())
                 {
-                    GameObject a = bvtAssetBundle.LoadAsset<GameObject>(s);
-                    switch (a.name)
+                    GameObject asset = bvtAssetBundle.LoadAsset<GameObject>(assetName);
+                    switch (asset.name)
                     {
                         case "Canvas":
-                            BVTCanvas = a;
+                            BVTCanvas = asset;
                             break;
                         case "SliderWidget":
-                            BVTSliderWidget = a;
+                            BVTSliderWidget = asset;
                             break;
                         case "ButtonWidget":
-                            BVTButtonWidget = a;
+                            BVTButtonWidget = asset;
                             break;
                         case "LabelWidget":
-                            BVTLabelWidget = a;
+                            BVTLabelWidget = asset;
                             break;
                         case "ToggleWidget":
-                            BVTToggleWidget = a;
+                            BVTToggleWidget = asset;
                             break;
                         case "ClockHolder":
                             bLog.Log("Adding Clock Widgets");
-                            ClockWidget = a;
+                            ClockWidget = asset;
                             break;
                     }
                 }
