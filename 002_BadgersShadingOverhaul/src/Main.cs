@@ -13,7 +13,7 @@ namespace Badgers_Shading_Overhaul
     [BepInProcess("valheim.exe")]
     public class Badgers_Shading_Overhaul : BaseUnityPlugin
     {
-        private HarmonyPatches ShadingOverhaul;
+        private HarmonyPatches harmonyPatches;
 
         private byte[] abBytes;
         private AssetBundle ab;
@@ -22,7 +22,7 @@ namespace Badgers_Shading_Overhaul
         {
             // Patches are applied before the shaders load; the Player_Awake postfix needs them,
             // which is only reached later in play.
-            ShadingOverhaul = new HarmonyPatches();
+            harmonyPatches = new HarmonyPatches();
             abBytes = Properties.Resources.deferredshaders;
             ab = AssetBundle.LoadFromMemory(abBytes);
             Mod.ReplacementShader = ab.LoadAsset<Shader>("Internal-DeferredShading");
@@ -84,7 +84,7 @@ namespace Badgers_Shading_Overhaul
 
         public static void AddConsoleCommands()
         {
-            Terminal.ConsoleCommand setAmbientLightCommand = new Terminal.ConsoleCommand("setambientlight", "Set the ambient light modifier", (Terminal.ConsoleEventArgs args) =>
+            new Terminal.ConsoleCommand("setambientlight", "Set the ambient light modifier", (Terminal.ConsoleEventArgs args) =>
             {
                 // Only the stored value changes here; environments are rescaled on the next
                 // SetEnv.
