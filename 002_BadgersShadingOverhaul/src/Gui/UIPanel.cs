@@ -68,7 +68,7 @@ namespace Badgers_Shading_Overhaul.Gui
 
                     if (sc != null)
                     {
-                        bLog.Log($"Widget Controller added");
+                        bLog.Log("Widget Controller added");
                         // This runs after positioning. Setting the slider value here can already
                         // fire the change handlers.
                         sc.SetParameters(ref bvtConfigValue, MinValue, MaxValue, sliderHandlerMethod, precision); //set up text/slider values
@@ -76,10 +76,6 @@ namespace Badgers_Shading_Overhaul.Gui
 
                     return true;
                 }
-            }
-            else
-            {
-
             }
 
             return false;
@@ -111,16 +107,12 @@ namespace Badgers_Shading_Overhaul.Gui
 
                     if (bc != null)
                     {
-                        bLog.Log($"Widget controller addded");
+                        bLog.Log("Widget controller addded");
                         bc.SetParameters(Text, HandlerMethod);
                     }
 
                     return true;
                 }
-            }
-            else
-            {
-
             }
 
             return false;
@@ -156,10 +148,6 @@ namespace Badgers_Shading_Overhaul.Gui
 
                     return true;
                 }
-            }
-            else
-            {
-
             }
 
             return false;
@@ -198,10 +186,6 @@ namespace Badgers_Shading_Overhaul.Gui
 
                     return true;
                 }
-            }
-            else
-            {
-
             }
 
             return false;

@@ -26,8 +26,6 @@ namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
             {
                 HandlerMethod();
             });
-
-            return;
         }
     }
 }

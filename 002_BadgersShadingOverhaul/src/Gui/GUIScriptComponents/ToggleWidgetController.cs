@@ -31,8 +31,6 @@ namespace Badgers_Shading_Overhaul.Gui.GUIScriptComponents
             }
 
             item.text = Text;
-
-            return;
         }
     }
 }
